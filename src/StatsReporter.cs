@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+/// <summary>
+/// Writes a saved integer into this object's text when Report is called.
+/// </summary>
+public class StatsReporter : MonoBehaviour
+{
+    private TMP_Text text;
+    [SerializeField]
+    private string preferenceName;
+
+    public void Report()
+    {
+        // Load the collectible count
+        int collectibleCount = LoadCollectibleCount();
+        // Needs a TMP_Text on the same object; fetched on every call.
+        text = GetComponent<TMP_Text>();
+        text.text = collectibleCount.ToString();
+    }
+
+    // Method to load the collectible count from PlayerPrefs
+    private int LoadCollectibleCount()
+    {
+        // Load the saved integer value using PlayerPrefs.GetInt
+        return PlayerPrefs.GetInt(preferenceName, 0);
+    }
+}
