@@ -67,13 +67,6 @@ public static class ShopScene
         TMP_Text gold = Text("gold", shopPage.transform);
         gold.gameObject.AddComponent<GoldTracker>();
 
-        AudioSource music = Sound("backgroundMusicSFX", root, 120f, true);
-        Set(shop, "backgroundMusicSFX", music);
-        Fill(shop);
-        AudioSource click = Get<AudioSource>(shop, "buttonClick");
-        Volume(click, "uiSFX");
-        Volume(music, "backgroundMusicSFX");
-
         // The crawfish, its untinted twin for the base colour, and a model for each cosmetic.
         GameObject crawfish = Node("crawfish", root, typeof(MeshRenderer));
         Renderer body = crawfish.GetComponent<Renderer>();
@@ -82,6 +75,13 @@ public static class ShopScene
         Set(shop, "crawfish", crawfish);
         Dictionary<string, GameObject> models = new[] { "ballCapModel", "topHatModel", "earsModel", "spinnerModel", "gogglesModel" }
             .ToDictionary(m => m, m => Node(m, crawfish.transform));
+
+        AudioSource music = Sound("backgroundMusicSFX", root, 120f, true);
+        Set(shop, "backgroundMusicSFX", music);
+        Fill(shop);
+        AudioSource click = Get<AudioSource>(shop, "buttonClick");
+        Volume(click, "uiSFX");
+        Volume(music, "backgroundMusicSFX");
 
         GameObject sounds = Node("sounds", root);
         (string, object)[] shared =

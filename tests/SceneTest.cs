@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -46,5 +47,9 @@ public abstract class SceneTest
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    protected static string Text(string name) => Find<TMPro.TMP_Text>(name).text;
+    // A label's text, shown or not; owner names the object that holds it where names repeat.
+    protected static string Text(string name, string owner = null)
+    {
+        return UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Text>(true).First(t => t.name == name && (owner == null || t.transform.parent.name == owner)).text;
+    }
 }

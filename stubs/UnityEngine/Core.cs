@@ -63,10 +63,10 @@ namespace UnityEngine
             return Engine.Instantiate(original, null, true, position, rotation);
         }
 
-        // Components of active objects in the loaded scene.
-        public static T[] FindObjectsOfType<T>() where T : Component
+        // Components of the loaded scene's active objects, or of all its objects.
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Component
         {
-            return Engine.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+            return Engine.SceneObjects().Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
         }
     }
 
