@@ -34,9 +34,9 @@ public class PlayerHealthUI : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            // Heart i hides once health is at or below (i+1)*25, e.g. health 60 shows hearts 0 and
-            // 1 only.
-            if((i+1) * 25 >= playerDamageable.health) {
+            // Heart i stands for health from i*25 to (i+1)*25 and shows while health is above
+            // i*25, e.g. health 60 shows hearts 0, 1 and 2.
+            if(i * 25 >= playerDamageable.health) {
                 hearts[i].enabled = false;
             } else {
                 hearts[i].enabled = true;
