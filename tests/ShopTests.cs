@@ -42,6 +42,7 @@ public class ShopTests : SceneTest
 
         Run("click highscoresButtonImage", "key Space", "wait 10");
         Assert.Equal("TestScene", Scene);
+        Assert.Equal(0, PlayerPrefs.GetInt("IsGoingToGameFromShop", -1));
 
         Load("ItemShop");
         Run("wait 30", "click quitButtonImage", "wait 10");
