@@ -38,6 +38,9 @@ public static class ShopScene
         {
             Set(shop, page.Key, page.Value);
         }
+        CosmeticPageManager cosmeticPages = Node("CosmeticPageManager", shopPage.transform).AddComponent<CosmeticPageManager>();
+        cosmeticPages.cosmeticsPage1 = pages["cosmeticsPage1"];
+        cosmeticPages.cosmeticsPage2 = pages["cosmeticsPage2"];
 
         // The fifteen buttons, each on the page it belongs to; ItemShop adds their handlers.
         Buttons(shop, pages["itemShopPage"], "startButtonImage", "quitButtonImage", "highscoresButtonImage");

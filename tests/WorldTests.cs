@@ -1,0 +1,162 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests : RunTest
+{
+    private static float[] Z(string tag) => Object.FindObjectsOfType<Collider>().Where(c => c.CompareTag(tag) && c.name.EndsWith("(Clone)")).Select(c => c.transform.position.z).ToArray();
+
+    [Fact]
+    public void TheCreekAppearsAheadOfThePlayerAndGoesBehind()
+    {
+        Load("TestScene");
+        SceneKit.Set(Health, "isInvincible", true);
+        Run("wait 20");
+        Assert.NotEmpty(Z("Rock").Concat(Z("Log")));
+        Assert.All(Z("Rock").Concat(Z("Log")), z => Assert.InRange(z, 100f, 300f));
+        Assert.True(Z("Ground").Max() >= 300f);
+
+        // Swimming on by teleport, segment by segment so the bed is always there.
+        for (float z = 20f; z <= 360f; z += 20f)
+        {
+            Player.transform.position = new Vector3(-92f, -2f, z);
+            Run("wait 2");
+        }
+        Run("wait 20");
+        Assert.All(Z("Rock").Concat(Z("Log")), z => Assert.True(z > 280f));
+        Assert.All(Object.FindObjectsOfType<EnvironmentObjectController>(), o => Assert.InRange(o.transform.position.y, -2.5f, 0f));
+        Assert.Contains(Z("Rock").Concat(Z("Log")), z => z > 460f);
+        float[] food = Z("Worm").Concat(Z("Algae")).Concat(Z("Shrimp")).Concat(Z("Minnow")).Concat(Z("Gold")).ToArray();
+        Assert.All(food, z => Assert.True(z > 240f));
+        Assert.Contains(food, z => z > 460f);
+        Assert.True(Z("Ground").Min() >= 240f);
+        Assert.True(Z("Ground").Max() >= 660f);
+        Assert.Equal(3, Z("DamagableCollider").Length);
+        Assert.Contains(Z("DamagableCollider"), z => z > 360f);
+        Assert.All(Z("Bass"), z => Assert.True(z > 320f));
+
+        Run("wait 900");
+        Assert.Contains(Z("FishHook"), z => z >= 460f && z < 560f);
+    }
+
+    [Fact]
+    public void RocksAndLogsHurtWhileMouthsEnemiesHooksAndTheDepthKill()
+    {
+        foreach (string obstacle in new[] { "Rock", "Log" })
+        {
+            Load("TestScene");
+            Calm();
+            Spawn(obstacle, Position + new Vector3(0f, 0.5f, 0f));
+            Run("wait 2");
+            Assert.Equal(75f, Health.health);
+            Assert.True(Find<AudioSource>("injured").isPlaying && Find<AudioSource>("collision").isPlaying);
+        }
+
+        foreach (string killer in new[] { "Bass", "Enemy", "FishHook" })
+        {
+            Load("TestScene");
+            Calm();
+            Spawn(killer, Position);
+            Run("wait 2");
+            Assert.False(Health.IsAlive);
+        }
+
+        Load("TestScene");
+        Calm();
+        Player.transform.position = new Vector3(-92f, -20f, 0f);
+        Run("wait 2");
+        Assert.False(Health.IsAlive);
+        Assert.NotNull(Find("reportMenu"));
+    }
+
+    [Fact]
+    public void BassSwimDownstreamChaseAPlayerInReachAndGoWhenHooked()
+    {
+        Load("TestScene");
+        Calm();
+        GameObject far = Spawn("Bass", Position + new Vector3(0f, 3f, 30f));
+        GameObject near = Spawn("Bass", Position + new Vector3(2f, 2f, 3f));
+        Run("wait 2");
+        Assert.Equal(new Vector3(0f, 0f, -15f), far.GetComponent<Rigidbody>().velocity);
+        Vector3 chase = near.GetComponent<Rigidbody>().velocity;
+        Assert.InRange(chase.magnitude, 19.9f, 20.1f);
+        Assert.True(Vector3.Dot(chase.normalized, (Position - near.transform.position).normalized) > 0.95f);
+
+        GameObject hooked = Spawn("Bass", Position + new Vector3(10f, 4f, 60f));
+        hooked.GetComponent<BassSwim>().enabled = false;
+        Spawn("FishHook", Position + new Vector3(10f, 4f, 60f));
+        Run("wait 2");
+        Assert.False(hooked.GetComponent<Damageable>().IsAlive);
+        Assert.False(hooked.activeSelf);
+    }
+
+    [Fact]
+    public void TheSeagullCirclesAboveAndSwoopsNearTheWaterLine()
+    {
+        Load("TestScene");
+        Calm();
+        GameObject seagull = One<SeagullController>().gameObject;
+        seagull.SetActive(true);
+        Run("wait 120");
+        Vector3 offset = seagull.transform.position - Position;
+        Assert.InRange(offset.y, 4f, 6f);
+        Assert.True(Health.IsAlive);
+
+        Player.transform.position = new Vector3(-92f, 1.5f, Position.z);
+        Run("wait 120");
+        Assert.False(Health.IsAlive);
+    }
+
+    [Fact]
+    public void ArmsGrabOnlyAfterAnUnbrokenHoldOfS()
+    {
+        Load("TestScene");
+        Calm();
+        GameObject arm = One<ArmController>().gameObject;
+        arm.SetActive(true);
+        // W beside S keeps the crawfish in place while S is held.
+        Input.SetKey(KeyCode.W, true);
+        Run("key S 240", "wait 1", "key S 240");
+        Assert.InRange(arm.transform.position.y - Position.y, 4f, 5.5f);
+        Assert.True(Health.IsAlive);
+        Run("key S 460");
+        Input.SetKey(KeyCode.W, false);
+        Assert.False(Health.IsAlive);
+    }
+
+    [Fact]
+    public void MinnowsAndShrimpTurnAtTheBanksAlgaeBobsGoldSpinsAndTheCameraFollows()
+    {
+        Load("TestScene");
+        Calm();
+        GameObject shrimp = Spawn("Shrimp", new Vector3(-104f, -1f, 40f));
+        shrimp.transform.rotation = Quaternion.Euler(0f, -45f, 0f);
+        GameObject minnow = Spawn("Minnow", new Vector3(-78.5f, -1f, 60f));
+        minnow.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+        GameObject algae = Spawn("Algae", new Vector3(-92f, -1f, 80f));
+        GameObject gold = Spawn("Gold", new Vector3(-92f, -1f, 90f));
+        Vector3 shrimpStart = shrimp.transform.position;
+        Vector3 minnowStart = minnow.transform.position;
+        Run("wait 60");
+        Assert.True(shrimp.transform.position.x < shrimpStart.x);
+        Assert.True(minnow.transform.position.z > minnowStart.z);
+        Run("wait 120");
+        Assert.True(shrimp.transform.position.x > -105f);
+        float turnedAt = minnow.transform.position.z;
+        Run("wait 60");
+        Assert.True(minnow.transform.position.z < turnedAt);
+        Assert.NotEqual(new Vector3(-92f, -1f, 80f), algae.transform.position);
+        Assert.InRange(Vector3.Distance(algae.transform.position, new Vector3(-92f, -1f, 80f)), 0.01f, 1.5f);
+        Assert.InRange(Quaternion.Angle(Quaternion.identity, gold.transform.rotation), 1f, 180f);
+
+        Camera();
+    }
+
+    private static void Camera()
+    {
+        Transform camera = Find("Main Camera").transform;
+        Run("key W 60", "wait 60");
+        Assert.True(Vector3.Distance(camera.position, Position + new Vector3(0f, 6f, -12f)) < 0.5f);
+        Assert.True(Vector3.Dot(camera.forward, (Position - camera.position).normalized) > 0.99f);
+    }
+}
