@@ -34,8 +34,19 @@ public static class Host
         SceneManager.LoadScene("StartMenu");
         Engine.Frame();
         string line;
-        while (!Engine.Quitted && (line = Console.ReadLine()) != null && Execute(line))
+        while (!Engine.Quitted && (line = Console.ReadLine()) != null)
         {
+            try
+            {
+                if (!Execute(line))
+                {
+                    break;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("Can't read \"" + line + "\": " + e.Message);
+            }
         }
     }
 
