@@ -45,6 +45,8 @@ public class RunEndTests : RunTest
         Assert.Equal(points.points, PlayerPrefs.GetInt("pointsHighscore"));
         Assert.Equal(Find<TimeCounter>("time").time, PlayerPrefs.GetFloat("timeCount"));
         Assert.Equal(PlayerPrefs.GetFloat("timeCount"), PlayerPrefs.GetFloat("timeHighscore"));
+        Load("ItemShop");
+        Assert.Equal("Gold: 6", Text("gold"));
     }
 
     [Fact]

@@ -48,11 +48,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Engine.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Engine.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
@@ -79,10 +74,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -98,7 +89,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -194,9 +184,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
@@ -246,8 +233,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         // Turns about an axis given in this transform's own space.
         public void Rotate(Vector3 axis, float angle)
@@ -305,8 +290,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => live;
 
         // Called when the behaviour starts or stops taking part in the scene.
         internal virtual void SetLive(bool value)

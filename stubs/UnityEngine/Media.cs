@@ -26,11 +26,7 @@ namespace UnityEngine
         private Material ownMaterial;
 
         // This renderer's own copy, as Unity makes on first use.
-        public Material material
-        {
-            get { return ownMaterial ?? (ownMaterial = new Material()); }
-            set { ownMaterial = value; }
-        }
+        public Material material => ownMaterial ?? (ownMaterial = new Material());
     }
 
     public class MeshRenderer : Renderer
@@ -44,7 +40,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void SetFloat(string name, float value) => parameters[name] = value;
     }
 
     public sealed class AudioClip : Object

@@ -10,7 +10,6 @@ namespace UnityEngine
         Force,
         Acceleration,
         Impulse,
-        VelocityChange,
     }
 
     public struct LayerMask
@@ -85,9 +84,6 @@ namespace UnityEngine
                     break;
                 case ForceMode.Impulse:
                     velocity += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    velocity += force;
                     break;
             }
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static float frameDeltaTime;
 
         public static float time => (float)timeAsDouble;
-        public static float unscaledTime => (float)unscaledTimeAsDouble;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -163,14 +162,6 @@ namespace UnityEngine
             Values.Floats[key] = value;
         }
 
-        public static void SetString(string key, string value)
-        {
-            Remove(key);
-            Values.Strings[key] = value;
-        }
-
-        public static bool HasKey(string key) => Values.Ints.ContainsKey(key) || Values.Floats.ContainsKey(key) || Values.Strings.ContainsKey(key);
-
         private static void Remove(string key)
         {
             Values.Ints.Remove(key);
@@ -203,8 +194,6 @@ namespace UnityEngine.SceneManagement
             this.name = name;
             this.buildIndex = buildIndex;
         }
-
-        public bool IsValid() => name != null;
 
         public static bool operator ==(Scene a, Scene b) => a.name == b.name && a.buildIndex == b.buildIndex;
         public static bool operator !=(Scene a, Scene b) => !(a == b);

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         // Each listener runs even if one before it throws, as Unity's do.
         public void Invoke()
@@ -37,7 +36,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -60,7 +58,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -74,7 +71,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
