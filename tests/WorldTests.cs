@@ -33,7 +33,8 @@ public class WorldTests : RunTest
         Assert.True(Z("Ground").Max() >= 660f);
         Assert.Equal(3, Z("DamagableCollider").Length);
         Assert.Contains(Z("DamagableCollider"), z => z > 360f);
-        Assert.All(Z("Bass"), z => Assert.True(z > 320f));
+        // Bass go at the last batch (at z 280) once 40 behind, then swim on for half a second.
+        Assert.All(Z("Bass"), z => Assert.True(z > 230f));
 
         Run("wait 900");
         Assert.Contains(Z("FishHook"), z => z >= 460f && z < 560f);
@@ -50,6 +51,10 @@ public class WorldTests : RunTest
             Run("wait 2");
             Assert.Equal(75f, Health.health);
             Assert.True(Find<AudioSource>("injured").isPlaying && Find<AudioSource>("collision").isPlaying);
+            // Still touching, it does not hurt again when a worm beside it is eaten.
+            Spawn("Worm", Position);
+            Run("wait 2");
+            Assert.Equal(100f, Health.health);
         }
 
         foreach (string killer in new[] { "Bass", "Enemy", "FishHook" })

@@ -138,7 +138,7 @@ namespace UnityEngine
                     Send((MonoBehaviour)b, "Awake");
                 }
             }
-            bool shouldLive = inHierarchy && b.enabledField && !b.destroyed;
+            bool shouldLive = inHierarchy && b.enabledField;
             if (shouldLive != b.live)
             {
                 b.live = shouldLive;
@@ -362,7 +362,6 @@ namespace UnityEngine
             }
             colliders.Remove(c as Collider);
             bodies.Remove(c as Rigidbody);
-            Physics.Forget(c as Collider);
         }
 
         private static void LoadPending()
@@ -389,7 +388,6 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
-            Physics.Forget(null);
             activeScene = name;
             building = true;
             builders[name]();

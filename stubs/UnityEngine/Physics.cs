@@ -130,18 +130,6 @@ namespace UnityEngine
 
         private static List<Collider> LiveColliders() => Engine.colliders.Where(c => Engine.Live(c.gameObject)).ToList();
 
-        internal static void Forget(Collider collider)
-        {
-            if (collider == null)
-            {
-                contacts.Clear();
-            }
-            else
-            {
-                contacts.RemoveWhere(p => ReferenceEquals(p.Item1, collider) || ReferenceEquals(p.Item2, collider));
-            }
-        }
-
         // Moves the bodies, sends the contact messages of new and ended overlaps, then pushes solid
         // bodies out of solid colliders that do not move.
         internal static void Step(float dt)
@@ -153,6 +141,8 @@ namespace UnityEngine
             }
 
             List<Collider> live = LiveColliders();
+            // The body each collider belongs to, looked up once a step.
+            Dictionary<Collider, Rigidbody> bodyOf = live.ToDictionary(c => c, c => c.attachedRigidbody);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
             {
@@ -160,8 +150,8 @@ namespace UnityEngine
                 {
                     Collider a = live[i];
                     Collider b = live[j];
-                    Rigidbody rbA = a.attachedRigidbody;
-                    if (a.gameObject == b.gameObject || (rbA != null && rbA == b.attachedRigidbody))
+                    Rigidbody rbA = bodyOf[a];
+                    if (a.gameObject == b.gameObject || (rbA != null && rbA == bodyOf[b]))
                     {
                         continue;
                     }
@@ -187,6 +177,7 @@ namespace UnityEngine
                     Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision(a));
                 }
             }
+            // A destroyed collider leaves its pairs without a message.
             foreach ((Collider a, Collider b) in ended)
             {
                 if ((a.isTrigger || b.isTrigger) && a && b)
@@ -198,17 +189,17 @@ namespace UnityEngine
 
             foreach (Rigidbody body in moving)
             {
-                PushOut(body, live);
+                PushOut(body, live, bodyOf);
             }
         }
 
-        private static void PushOut(Rigidbody body, List<Collider> live)
+        private static void PushOut(Rigidbody body, List<Collider> live, Dictionary<Collider, Rigidbody> bodyOf)
         {
-            foreach (Collider own in live.Where(c => !c.isTrigger && c.attachedRigidbody == body))
+            foreach (Collider own in live.Where(c => !c.isTrigger && bodyOf[c] == body))
             {
                 foreach (Collider other in live)
                 {
-                    Rigidbody otherBody = other.attachedRigidbody;
+                    Rigidbody otherBody = bodyOf[other];
                     if (other.isTrigger || otherBody == body || (otherBody != null && otherBody.Moving))
                     {
                         continue;
