@@ -123,6 +123,15 @@ public static class Host
         foreach (Damageable player in UnityEngine.Object.FindObjectsOfType<Damageable>().Where(d => d.CompareTag("Player")))
         {
             Console.WriteLine("Player: position " + player.transform.position + ", health " + player.health);
+            // What the generators brought within 60 units ahead, for a user who steers round it.
+            foreach (Collider thing in UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.name.EndsWith("(Clone)") && !c.CompareTag("Ground")))
+            {
+                float ahead = thing.transform.position.z - player.transform.position.z;
+                if (ahead > -5f && ahead < 60f)
+                {
+                    Console.WriteLine(thing.tag + ": position " + thing.transform.position);
+                }
+            }
         }
         foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
         {

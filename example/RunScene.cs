@@ -185,13 +185,14 @@ public static class RunScene
         GameObject bass = Template("Bass", "Bass", Vector3.one, false, typeof(Rigidbody), typeof(Damageable), typeof(BassLife), typeof(BassSwim), typeof(BassHooked));
         bass.GetComponent<Rigidbody>().useGravity = false;
         Set(bass.GetComponent<Damageable>(), "_health", 100f);
+        // The zone and mouth are in the bass's own units: BassGenerator scales each bass 2.5 to 3.
         GameObject zone = Node("DetectionZone", bass.transform, typeof(BoxCollider), typeof(DetectionZone));
         zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.GetComponent<BoxCollider>().size = new Vector3(8f, 8f, 8f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
         GameObject mouth = Node("Mouth", bass.transform, typeof(BoxCollider));
         mouth.tag = "DamagableCollider";
         mouth.GetComponent<BoxCollider>().isTrigger = true;
-        mouth.GetComponent<BoxCollider>().size = new Vector3(1.1f, 1.1f, 1.1f);
+        mouth.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
         BassGenerator bassGenerator = Node("BassGenerator").AddComponent<BassGenerator>();
         bassGenerator.player = player;
         bassGenerator.fishPrefabs = new[] { bass };
@@ -216,13 +217,17 @@ public static class RunScene
 
         GameObject arm = Node("Arm", null, typeof(BoxCollider), typeof(Animator), typeof(ArmController));
         arm.tag = "Arm";
-        arm.transform.position = player.position + new Vector3(0f, 5f, 0f);
+        arm.transform.position = player.position + new Vector3(0f, 10f, 0f);
         arm.GetComponent<ArmController>().target = controller;
         arm.GetComponent<ArmController>().armAnimator = arm.GetComponent<Animator>();
+        // The arms hover above the bass, which would otherwise rest on them, and grab faster than
+        // the crawfish swims, even at double speed.
+        arm.GetComponent<ArmController>().hoveringHeight = 10f;
+        arm.GetComponent<ArmController>().grabSpeed = 15f;
 
         foreach (float bank in new[] { -108f, -76f })
         {
-            Place(Node("Walls", null, typeof(BoxCollider)), "Walls", new Vector3(bank, 0f, 0f), new Vector3(2f, 30f, 100000f), true);
+            Place(Node("Walls", null, typeof(BoxCollider)), "Walls", new Vector3(bank, 0f, 0f), new Vector3(2f, 30f, 100000f), false);
         }
         Place(Node("Death Height", null, typeof(BoxCollider)), "Death Height", new Vector3(-92f, -20f, 0f), new Vector3(1000f, 2f, 100000f), true);
     }

@@ -75,24 +75,41 @@ public class WorldTests : RunTest
     }
 
     [Fact]
-    public void BassSwimDownstreamChaseAPlayerInReachAndGoWhenHooked()
+    public void BassPassACrawfishBesideTheirPathChaseOneInItAndGoWhenHooked()
     {
         Load("TestScene");
         Calm();
-        GameObject far = Spawn("Bass", Position + new Vector3(0f, 3f, 30f));
-        GameObject near = Spawn("Bass", Position + new Vector3(2f, 2f, 3f));
-        Run("wait 2");
-        Assert.Equal(new Vector3(0f, 0f, -15f), far.GetComponent<Rigidbody>().velocity);
-        Vector3 chase = near.GetComponent<Rigidbody>().velocity;
-        Assert.InRange(chase.magnitude, 19.9f, 20.1f);
-        Assert.True(Vector3.Dot(chase.normalized, (Position - near.transform.position).normalized) > 0.95f);
-
         GameObject hooked = Spawn("Bass", Position + new Vector3(10f, 4f, 60f));
         hooked.GetComponent<BassSwim>().enabled = false;
         Spawn("FishHook", Position + new Vector3(10f, 4f, 60f));
         Run("wait 2");
         Assert.False(hooked.GetComponent<Damageable>().IsAlive);
         Assert.False(hooked.activeSelf);
+        GameObject beside = Bass(Position + new Vector3(6f, 3f, 30f), 3f);
+        GameObject inPath = Bass(Position + new Vector3(0f, 3f, 60f), 2.5f);
+        Run("wait 2");
+        Assert.Equal(new Vector3(0f, 0f, -15f), inPath.GetComponent<Rigidbody>().velocity);
+        for (int frame = 0; frame < 240 && inPath.GetComponent<BassSwim>().detection.detectedColliders.Count == 0; frame++)
+        {
+            Run("wait 1");
+        }
+        Assert.True(beside.transform.position.z < Position.z);
+        Assert.Equal(new Vector3(0f, 0f, -15f), beside.GetComponent<Rigidbody>().velocity);
+        Assert.True(Health.IsAlive);
+        Run("wait 1");
+        Vector3 chase = inPath.GetComponent<Rigidbody>().velocity;
+        Assert.InRange(chase.magnitude, 19.9f, 20.1f);
+        Assert.True(Vector3.Dot(chase.normalized, (Position - inPath.transform.position).normalized) > 0.95f);
+        Run("wait 30");
+        Assert.False(Health.IsAlive);
+    }
+
+    // A bass scaled as BassGenerator scales them.
+    private static GameObject Bass(Vector3 position, float scale)
+    {
+        GameObject bass = Spawn("Bass", position);
+        bass.transform.localScale = new Vector3(scale, scale, scale);
+        return bass;
     }
 
     [Fact]
@@ -119,21 +136,24 @@ public class WorldTests : RunTest
         Calm();
         GameObject arm = One<ArmController>().gameObject;
         arm.SetActive(true);
-        // W beside S keeps the crawfish in place while S is held.
-        Input.SetKey(KeyCode.W, true);
-        Run("key S 240", "wait 1", "key S 240");
-        Assert.InRange(arm.transform.position.y - Position.y, 4f, 5.5f);
+        // Room to swim back first.
+        Run("key W 480", "key S 240", "wait 1", "key S 240");
+        Assert.InRange(arm.transform.position.y - Position.y, 9f, 10.5f);
         Assert.True(Health.IsAlive);
-        Run("key S 460");
-        Input.SetKey(KeyCode.W, false);
+        // Held on past five seconds, the arms come down on the crawfish.
+        Run("key S 180");
         Assert.False(Health.IsAlive);
+        Assert.True(Vector3.Distance(arm.transform.position, Position) < 1.5f);
     }
 
     [Fact]
-    public void MinnowsAndShrimpTurnAtTheBanksAlgaeBobsGoldSpinsAndTheCameraFollows()
+    public void TheBanksHoldTheCrawfishMinnowsAndShrimpTurnAtThemAlgaeBobsGoldSpinsAndTheCameraFollows()
     {
         Load("TestScene");
         Calm();
+        Run("key A 300");
+        Assert.True(Health.IsAlive);
+        Assert.InRange(Position.x, -107f, -106f);
         GameObject shrimp = Spawn("Shrimp", new Vector3(-104f, -1f, 40f));
         shrimp.transform.rotation = Quaternion.Euler(0f, -45f, 0f);
         GameObject minnow = Spawn("Minnow", new Vector3(-78.5f, -1f, 60f));
