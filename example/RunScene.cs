@@ -217,13 +217,13 @@ public static class RunScene
 
         GameObject arm = Node("Arm", null, typeof(BoxCollider), typeof(Animator), typeof(ArmController));
         arm.tag = "Arm";
-        arm.transform.position = player.position + new Vector3(0f, 10f, 0f);
         arm.GetComponent<ArmController>().target = controller;
         arm.GetComponent<ArmController>().armAnimator = arm.GetComponent<Animator>();
         // The arms hover above the bass, which would otherwise rest on them, and grab faster than
         // the crawfish swims, even at double speed.
         arm.GetComponent<ArmController>().hoveringHeight = 10f;
         arm.GetComponent<ArmController>().grabSpeed = 15f;
+        arm.transform.position = player.position + Vector3.up * arm.GetComponent<ArmController>().hoveringHeight;
 
         foreach (float bank in new[] { -108f, -76f })
         {
