@@ -39,14 +39,12 @@ public class BassSwim : MonoBehaviour
             if (dot > 0) // Not facing player, but right direction, swim away in a different direction
             {
                 targetRotation = (Quaternion.LookRotation(-directionToPlayer)); // Calculate the direction to look away from player
-                // Zeroing x writes a raw quaternion component, not an Euler angle, so the result
-                // is no longer unit length before Slerp uses it.
-                targetRotation.x = 0;
+                targetRotation = Quaternion.Euler(0, targetRotation.eulerAngles.y, targetRotation.eulerAngles.z); // Keep object from tilting around X-axis
             }
             else if (dot < 0) // Not facing player and wrong direction, still twist towards player giving naturalistic face
             {
                 targetRotation = (Quaternion.LookRotation(directionToPlayer)); // Calculate the direction to look towards the player
-                targetRotation.x = 0; // Keep object from tilting around X-axis
+                targetRotation = Quaternion.Euler(0, targetRotation.eulerAngles.y, targetRotation.eulerAngles.z); // Keep object from tilting around X-axis
             }
             else // Correct direction, pursue player
             {

@@ -57,7 +57,7 @@ public class EnemyGenerator : MonoBehaviour
     void DeleteOldEnemies()
     {
         // Destroy obstacles that are behind the player or too far away
-        if (enemies.Count>=maxCount && player.position.z - enemies.Peek().transform.position.z > deleteDistance)
+        while (enemies.Count > 0 && player.position.z - enemies.Peek().transform.position.z > deleteDistance)
         {
             Debug.Log("Deleting obstacle");
             Destroy(enemies.Peek());

@@ -33,10 +33,9 @@ public class MinnowController : MonoBehaviour
 
     void MoveFish(Vector3 directionVector)
     {
-        rb.transform.Translate(directionVector * speed * Time.deltaTime);
-        // LookAt takes a world point, so this turns the fish toward the direction vector treated
-        // as a position.
-        rb.transform.LookAt(directionVector);
+        // The direction is a world one, and the fish looks along it.
+        rb.transform.Translate(directionVector * speed * Time.deltaTime, Space.World);
+        rb.transform.LookAt(rb.transform.position + directionVector);
     }
 
     void TurnAround()

@@ -296,15 +296,15 @@ public class PauseManager : MonoBehaviour
     {
         // STEP 1: Load whatever data is associated with these slider names
 
-        creekSFXSlider.value = PlayerPrefs.GetFloat("creekSFX", 0f);
-        walkingSFXSlider.value = PlayerPrefs.GetFloat("walkingSFX", 0f);
-        jumpingSFXSlider.value = PlayerPrefs.GetFloat("jumpingSFX", 0);
-        eatingSFXSlider.value = PlayerPrefs.GetFloat("eatingSFX", 0);
-        injuredSFXSlider.value = PlayerPrefs.GetFloat("injuredSFX", 0);
-        enemySFXSlider.value = PlayerPrefs.GetFloat("enemySFX", 0);
-        collisionSFXSlider.value = PlayerPrefs.GetFloat("collisionSFX", 0);
-        backgroundMusicSFXSlider.value = PlayerPrefs.GetFloat("backgroundMusicSFX", 0);
-        uiSFXSlider.value = PlayerPrefs.GetFloat("uiSFX", 0);
+        creekSFXSlider.value = PlayerPrefs.GetFloat("creekSFX", 1f);
+        walkingSFXSlider.value = PlayerPrefs.GetFloat("walkingSFX", 1f);
+        jumpingSFXSlider.value = PlayerPrefs.GetFloat("jumpingSFX", 1f);
+        eatingSFXSlider.value = PlayerPrefs.GetFloat("eatingSFX", 1f);
+        injuredSFXSlider.value = PlayerPrefs.GetFloat("injuredSFX", 1f);
+        enemySFXSlider.value = PlayerPrefs.GetFloat("enemySFX", 1f);
+        collisionSFXSlider.value = PlayerPrefs.GetFloat("collisionSFX", 1f);
+        backgroundMusicSFXSlider.value = PlayerPrefs.GetFloat("backgroundMusicSFX", 1f);
+        uiSFXSlider.value = PlayerPrefs.GetFloat("uiSFX", 1f);
             
         Debug.Log("Loading settings, bg sfx volume is: " + backgroundMusicSFXSlider.value);
 

@@ -35,6 +35,7 @@ public class PointsCounter : MonoBehaviour
     private bool updated = false;
 
     public int doublePointsMultiplier = 1;
+    private float partialPoints; // Fraction of a point carried to the next step
 
     void Awake()
     {
@@ -56,10 +57,12 @@ public class PointsCounter : MonoBehaviour
             Input.GetKey(KeyCode.DownArrow) == false &&
             Input.GetKey(KeyCode.S) == false)
         {
-            // Per step gain is floored, e.g. 1 * 0.02 * 10 * 1 = 0.2 becomes 0, so with these
-            // defaults and a 0.02 s step no points accrue until a multiplier or field value raises
-            // the product to at least 1.
-            points += Mathf.FloorToInt(pointsPerSecond * Time.deltaTime * pointAdjustment * doublePointsMultiplier);
+            // Whole points are added and the fraction carries over, e.g. 0.2 a step with the
+            // defaults and a 0.02 s step.
+            partialPoints += pointsPerSecond * Time.deltaTime * pointAdjustment * doublePointsMultiplier;
+            int gained = Mathf.FloorToInt(partialPoints);
+            points += gained;
+            partialPoints -= gained;
             UpdatePointsText();
         }
     }

@@ -48,12 +48,13 @@ public class PowerUpReset : MonoBehaviour
         PlayerPrefs.SetInt("SuperPinchingPurchaseLevel", int.Parse(value));
         PlayerPrefs.Save();
         maxPowerUpLevelHighscore.text = int.Parse(value).ToString();
-        // This price ignores prestige and the 1..120 clamp, unlike the shop formula.
-        int newCost = basePowerUpCost + (int.Parse(value) * 10);
-        slowMotionPurchaseText.text = "Slow-Mo: " + newCost.ToString();
-        doubleSpeedPurchaseText.text = "2x Speed: " + newCost.ToString();
-        doublePointsPurchaseText.text = "2x Points: " + newCost.ToString();
-        superPinchingPurchaseText.text = "Super Pinch: " + newCost.ToString();
+        // The shop's price: prestige lowers it, and 120 shows MAX.
+        int newCost = Mathf.Clamp(basePowerUpCost + (int.Parse(value) * 10) - (PlayerPrefs.GetInt("prestigeLevel", 0) * 5), 1, 120);
+        string newCostText = newCost >= 120 ? "MAX" : newCost.ToString();
+        slowMotionPurchaseText.text = "Slow-Mo: " + newCostText;
+        doubleSpeedPurchaseText.text = "2x Speed: " + newCostText;
+        doublePointsPurchaseText.text = "2x Points: " + newCostText;
+        superPinchingPurchaseText.text = "Super Pinch: " + newCostText;
     }
 
     /// <summary>

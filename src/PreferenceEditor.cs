@@ -85,9 +85,8 @@ public class PreferenceEditor : MonoBehaviour
 
     private void LoadPreference()
     {
-        // Reads as a string although SavePreference writes an int; PlayerPrefs returns the default
-        // when the stored type differs.
-        string savedValue = PlayerPrefs.GetString(preferenceName, "");
+        // Read as the int that SavePreference writes.
+        string savedValue = PlayerPrefs.GetInt(preferenceName, 0).ToString();
         inputField.text = savedValue;
     }
 

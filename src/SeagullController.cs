@@ -46,17 +46,15 @@ public class SeagullController : MonoBehaviour
         {
             isSwooping = false;
 
-            // angle is in radians, so with rotationSpeed 30 it advances about 30 radians a second,
-            // nearly five laps.
+            // angle is in radians; rotationSpeed is in degrees a second.
             float newX = target.transform.position.x + Mathf.Cos(angle) * circleRadius;
             float newZ = target.transform.position.z + Mathf.Sin(angle) * circleRadius;
 
             Vector3 circlePosition = new Vector3(newX, target.transform.position.y + hoveringHeight, newZ);
             transform.position = Vector3.Lerp(transform.position, circlePosition, flyingSpeed * Time.deltaTime);
 
-            // This points from the circle point back to the seagull, so the seagull faces outward
-            // rather than toward the player.
-            Vector3 directionToPlayer = -(circlePosition - transform.position).normalized;
+            // The seagull faces the circle point it flies toward.
+            Vector3 directionToPlayer = (circlePosition - transform.position).normalized;
 
             if (directionToPlayer != Vector3.zero)
             {
@@ -69,7 +67,7 @@ public class SeagullController : MonoBehaviour
             RotateAround(target.transform.position);
 
             // Update angle for circular movement
-            angle += rotationSpeed * Time.deltaTime;
+            angle += rotationSpeed * Mathf.Deg2Rad * Time.deltaTime;
 
             // A third rotation step runs after the Slerp and RotateAround, so the final facing
             // blends all three.
@@ -142,9 +140,8 @@ public class SeagullController : MonoBehaviour
         // Check if the collider that entered the trigger has the "Player" tag
         if (other.CompareTag("Player"))
         {
-            // Trigger contact starts a swoop only when the player is away from the water line, the
-            // opposite of the condition Hover uses.
-            if (System.Math.Abs(target.transform.position.y - waterLine.bounds.size.y) > 5f)
+            // Trigger contact starts a swoop when the player is near the water line, as in Hover.
+            if (System.Math.Abs(target.transform.position.y - waterLine.bounds.size.y) <= 5f)
             {
                 isSwooping = true;
             }

@@ -33,9 +33,8 @@ public class ShirmpController : MonoBehaviour
 
     void MoveShrimp(Vector3 directionVector)
     {
-        // Translate uses local space by default, so the direction is applied relative to the
-        // current rotation.
-        rb.transform.Translate(directionVector * speed * Time.deltaTime);        
+        // The direction is a world one, taken from the starting facing.
+        rb.transform.Translate(directionVector * speed * Time.deltaTime, Space.World);        
     }  
     
     void TurnAround()

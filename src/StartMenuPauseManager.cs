@@ -113,21 +113,20 @@ public class StartMenuPauseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Missing keys default to 0, so a first run starts with all sliders muted. Only music and UI
-    /// volumes are applied here.
+    /// Missing keys default to full volume. Only music and UI volumes are applied here.
     /// </summary>
     public void LoadSettings()
     {
-        creekSFXSlider.value = PlayerPrefs.GetFloat("creekSFX", 0);
-        walkingSFXSlider.value = PlayerPrefs.GetFloat("walkingSFX", 0);
-        jumpingSFXSlider.value = PlayerPrefs.GetFloat("jumpingSFX", 0);
-        eatingSFXSlider.value = PlayerPrefs.GetFloat("eatingSFX", 0);
-        injuredSFXSlider.value = PlayerPrefs.GetFloat("injuredSFX", 0);
-        enemySFXSlider.value = PlayerPrefs.GetFloat("enemySFX", 0);
-        collisionSFXSlider.value = PlayerPrefs.GetFloat("collisionSFX", 0);
-        backgroundMusicSFXSlider.value = PlayerPrefs.GetFloat("backgroundMusicSFX", 0);
+        creekSFXSlider.value = PlayerPrefs.GetFloat("creekSFX", 1f);
+        walkingSFXSlider.value = PlayerPrefs.GetFloat("walkingSFX", 1f);
+        jumpingSFXSlider.value = PlayerPrefs.GetFloat("jumpingSFX", 1f);
+        eatingSFXSlider.value = PlayerPrefs.GetFloat("eatingSFX", 1f);
+        injuredSFXSlider.value = PlayerPrefs.GetFloat("injuredSFX", 1f);
+        enemySFXSlider.value = PlayerPrefs.GetFloat("enemySFX", 1f);
+        collisionSFXSlider.value = PlayerPrefs.GetFloat("collisionSFX", 1f);
+        backgroundMusicSFXSlider.value = PlayerPrefs.GetFloat("backgroundMusicSFX", 1f);
         backgroundMusicSFX.volume = backgroundMusicSFXSlider.value;
-        uiSFXSlider.value = PlayerPrefs.GetFloat("uiSFX", 0);
+        uiSFXSlider.value = PlayerPrefs.GetFloat("uiSFX", 1f);
         uiSFX.volume = uiSFXSlider.value;
     }
 

@@ -57,9 +57,9 @@ public class TimeCounter : MonoBehaviour
     {
         if (!playerDamageable.IsAlive)
         {
-            // Runs every unpaused frame while dead, so the run time is added to the total again
-            // each frame.
+            // The run is recorded once; the counter stops with it.
             UpdatePreference();
+            enabled = false;
         }
         else
         {

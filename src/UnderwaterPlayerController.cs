@@ -32,10 +32,6 @@ public class UnderwaterPlayerController : MonoBehaviour
     public float dashDuration = 0.4f; // Duration of the dash
     [SerializeField]
     public float dashCooldownTime = 2f; // Cooldown time for the dash
-    /// <summary>
-    /// Actually sets how long the dash force is applied; dashDuration only feeds the cooldown check
-    /// and the slider.
-    /// </summary>
     private float timeBetweenDashes = 1f; // Minimum time between dashes
     private bool canDash = true; // Check if the player can dash (space has been released)
     private Vector3 dashDirection = Vector3.forward; // Default dash to straight down the screen
@@ -571,8 +567,7 @@ public class UnderwaterPlayerController : MonoBehaviour
     
     IEnumerator DashTimer()
     {
-        // Waits timeBetweenDashes (1 s), not dashDuration, before the dash force stops.
-        yield return new WaitForSeconds(timeBetweenDashes);
+        yield return new WaitForSeconds(dashDuration);
         isDashing = false;
     }
 

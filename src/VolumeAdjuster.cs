@@ -31,14 +31,14 @@ public class VolumeAdjuster : MonoBehaviour
         if (preferenceName != null && volumeSlider == null)
         {
             // Without a slider the stored volume goes straight to the source; missing keys give
-            // silence.
-            source.volume = PlayerPrefs.GetFloat(preferenceName, 0);
+            // full volume.
+            source.volume = PlayerPrefs.GetFloat(preferenceName, 1f);
         }
         // Else if preferenceName is not null and volumeSlider is not null, assign volumeSlider value to corresponding float
         else if (preferenceName != null && volumeSlider != null)
         {
             // Setting the slider value may fire its change event and call AdjustVolume.
-            volumeSlider.value = PlayerPrefs.GetFloat(preferenceName, 0);
+            volumeSlider.value = PlayerPrefs.GetFloat(preferenceName, 1f);
         }
         
     }

@@ -13,7 +13,7 @@ public class MenuTests : SceneTest
         Run("slide backgroundMusicSFXSlider 0.5", "key Escape");
         Assert.Null(Find("settingsMenu"));
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("backgroundMusicSFX"));
-        Assert.Equal(0f, PlayerPrefs.GetFloat("uiSFX", -1f));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("uiSFX", -1f));
 
         Run("key Space", "wait 5");
         Assert.Equal("StartMenu", Scene);

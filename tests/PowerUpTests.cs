@@ -51,7 +51,7 @@ public class PowerUpTests : RunTest
         PointsCounter points = Find<PointsCounter>("points");
         int before = points.points;
         Run("wait 60");
-        Assert.InRange(points.points - before, 98, 102);
+        Assert.InRange(points.points - before, 118, 122);
         Run("wait 480");
         Assert.Equal(2, points.doublePointsMultiplier);
         Assert.InRange(Find<Slider>("doublePointsSlider").value, 0.05f, 0.25f);

@@ -11,7 +11,7 @@ public class RunEndTests : RunTest
         PointsCounter points = Find<PointsCounter>("points");
         int start = points.points;
         Run("wait 60");
-        Assert.InRange(points.points - start, 49, 51);
+        Assert.InRange(points.points - start, 59, 61);
         Assert.StartsWith("Time: 01.", Text("time"));
         start = points.points;
         Run("key S 30");
@@ -38,8 +38,9 @@ public class RunEndTests : RunTest
         Assert.Equal(Color.blue, ahead.GetComponent<Renderer>().material.color);
         Assert.Equal(6, PlayerPrefs.GetInt("goldCount"));
 
+        // Escape as the crawfish dies pauses first; the run is still recorded once.
         Health.Hit(100, Vector3.zero);
-        Run("wait 2");
+        Run("key Escape", "click resume", "wait 2");
         Assert.Equal((1, 1, 6), (PlayerPrefs.GetInt("runsCount"), PlayerPrefs.GetInt("collectibleCount"), PlayerPrefs.GetInt("goldHighscore")));
         Assert.Equal(points.points - 1000, PlayerPrefs.GetInt("pointsCount"));
         Assert.Equal(points.points, PlayerPrefs.GetInt("pointsHighscore"));

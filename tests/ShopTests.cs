@@ -19,6 +19,8 @@ public class ShopTests : SceneTest
     public void ShopPagesFollowTheButtonsAndKeys()
     {
         Load("ItemShop");
+        // On a first start the shop's music plays at full volume.
+        Assert.Equal(1f, Find<AudioSource>("backgroundMusicSFX").volume);
         Assert.True(Shown("itemShopPage") && Shown("cosmeticsPage1") && !Shown("cosmeticsPage2") && !Shown("highScoresPage1"));
         Run("click cosmeticsRightButtonImage");
         Assert.True(Shown("cosmeticsPage2") && !Shown("cosmeticsPage1"));

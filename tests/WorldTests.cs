@@ -38,6 +38,11 @@ public class WorldTests : RunTest
 
         Run("wait 900");
         Assert.Contains(Z("FishHook"), z => z >= 460f && z < 560f);
+
+        // Past all three enemies at once, all three go and new ones come ahead.
+        Player.transform.position = new Vector3(-92f, -2f, Z("DamagableCollider").Max() + 10f);
+        Run("wait 2");
+        Assert.All(Z("DamagableCollider"), z => Assert.True(z > Position.z));
     }
 
     [Fact]
@@ -102,6 +107,8 @@ public class WorldTests : RunTest
         Assert.True(Vector3.Dot(chase.normalized, (Position - inPath.transform.position).normalized) > 0.95f);
         Run("wait 30");
         Assert.False(Health.IsAlive);
+        // It turned towards the crawfish below it without tilting.
+        Assert.True((inPath.transform.rotation * Vector3.up).y > 0.999f);
     }
 
     // A bass scaled as BassGenerator scales them.
@@ -122,10 +129,19 @@ public class WorldTests : RunTest
         Run("wait 120");
         Vector3 offset = seagull.transform.position - Position;
         Assert.InRange(offset.y, 4f, 6f);
+        // It circles at its radius, facing the way it flies.
+        Assert.InRange(new Vector3(offset.x, 0f, offset.z).magnitude, 4.5f, 5.5f);
+        Vector3 from = seagull.transform.position;
+        Run("wait 1");
+        Assert.True(Vector3.Dot(seagull.transform.forward, (seagull.transform.position - from).normalized) > 0.9f);
         Assert.True(Health.IsAlive);
 
-        Player.transform.position = new Vector3(-92f, 1.5f, Position.z);
-        Run("wait 120");
+        // Kept near the water line, the crawfish is taken.
+        for (int frame = 0; frame < 120 && Health.IsAlive; frame++)
+        {
+            Player.transform.position = new Vector3(-92f, 1.5f, Position.z);
+            Run("wait 1");
+        }
         Assert.False(Health.IsAlive);
     }
 
@@ -156,20 +172,22 @@ public class WorldTests : RunTest
         Assert.InRange(Position.x, -107f, -106f);
         GameObject shrimp = Spawn("Shrimp", new Vector3(-104f, -1f, 40f));
         shrimp.transform.rotation = Quaternion.Euler(0f, -45f, 0f);
-        GameObject minnow = Spawn("Minnow", new Vector3(-78.5f, -1f, 60f));
-        minnow.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+        GameObject minnow = Spawn("Minnow", new Vector3(-81f, -1f, 60f));
+        minnow.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         GameObject algae = Spawn("Algae", new Vector3(-92f, -1f, 80f));
         GameObject gold = Spawn("Gold", new Vector3(-92f, -1f, 90f));
         Vector3 shrimpStart = shrimp.transform.position;
         Vector3 minnowStart = minnow.transform.position;
         Run("wait 60");
-        Assert.True(shrimp.transform.position.x < shrimpStart.x);
-        Assert.True(minnow.transform.position.z > minnowStart.z);
+        // Each swims along its facing, the minnow looking the way it goes.
+        Assert.True(shrimp.transform.position.x < shrimpStart.x && shrimp.transform.position.z > shrimpStart.z);
+        Assert.True(minnow.transform.position.x > minnowStart.x && Mathf.Abs(minnow.transform.position.z - minnowStart.z) < 0.01f);
+        Assert.True(Vector3.Dot(minnow.transform.forward, Vector3.right) > 0.99f);
         Run("wait 120");
         Assert.True(shrimp.transform.position.x > -105f);
-        float turnedAt = minnow.transform.position.z;
+        float turnedAt = minnow.transform.position.x;
         Run("wait 60");
-        Assert.True(minnow.transform.position.z < turnedAt);
+        Assert.True(minnow.transform.position.x < turnedAt);
         Assert.NotEqual(new Vector3(-92f, -1f, 80f), algae.transform.position);
         Assert.InRange(Vector3.Distance(algae.transform.position, new Vector3(-92f, -1f, 80f)), 0.01f, 1.5f);
         Assert.InRange(Quaternion.Angle(Quaternion.identity, gold.transform.rotation), 1f, 180f);

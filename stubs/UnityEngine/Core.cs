@@ -169,6 +169,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
+    public enum Space
+    {
+        World,
+        Self,
+    }
+
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -243,7 +249,12 @@ namespace UnityEngine
         // Moves along a direction given in this transform's own space.
         public void Translate(Vector3 translation)
         {
-            position += rotation * translation;
+            Translate(translation, Space.Self);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : rotation * translation;
         }
 
         public void LookAt(Transform target)

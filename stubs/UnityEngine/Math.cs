@@ -122,6 +122,20 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
+        // The angles that Euler takes back, each in 0..360.
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                float aboutX = (float)Math.Asin(Mathf.Clamp(2f * (w * x - y * z), -1f, 1f));
+                float aboutY = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+                float aboutZ = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+                return new Vector3(Degrees(aboutX), Degrees(aboutY), Degrees(aboutZ));
+            }
+        }
+
+        private static float Degrees(float radians) => (radians * Mathf.Rad2Deg + 360f) % 360f;
+
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
