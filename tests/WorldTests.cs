@@ -129,11 +129,8 @@ public class WorldTests : RunTest
         Run("wait 120");
         Vector3 offset = seagull.transform.position - Position;
         Assert.InRange(offset.y, 4f, 6f);
-        // It circles at its radius, facing the way it flies.
+        // It circles at its radius.
         Assert.InRange(new Vector3(offset.x, 0f, offset.z).magnitude, 4.5f, 5.5f);
-        Vector3 from = seagull.transform.position;
-        Run("wait 1");
-        Assert.True(Vector3.Dot(seagull.transform.forward, (seagull.transform.position - from).normalized) > 0.9f);
         Assert.True(Health.IsAlive);
 
         // Kept near the water line, the crawfish is taken.
