@@ -17,6 +17,7 @@ public abstract class SceneTest
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "scene-tests", "PlayerPrefs.json"));
         Host.Register();
         PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
         foreach (KeyCode key in Enum.GetValues<KeyCode>())
         {
             Input.SetKey(key, false);
