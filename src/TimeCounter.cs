@@ -44,7 +44,7 @@ public class TimeCounter : MonoBehaviour
         }
     }
 
-    private void UpdatePointsText()
+    private void UpdateTimeText()
     {
         string formattedTime = FormatTime(time);
 
@@ -64,7 +64,7 @@ public class TimeCounter : MonoBehaviour
         else
         {
             time += Time.deltaTime;
-            UpdatePointsText();
+            UpdateTimeText();
         }
     }
 
@@ -72,7 +72,7 @@ public class TimeCounter : MonoBehaviour
     {
         float totalTime = PlayerPrefs.GetFloat(timePreference, 0); // Get the existing preference, or default to 0
 
-        totalTime += time; // Add the saved points to the existing preference
+        totalTime += time; // Add this run's time to the existing preference
 
         PlayerPrefs.SetFloat(timePreference, totalTime); // Set the new preference value
         PlayerPrefs.Save(); // Save the preference
