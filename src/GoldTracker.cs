@@ -13,12 +13,12 @@ public class GoldTracker : MonoBehaviour
     private TMP_Text text;
     void Start()
     {
-        int currentCount = LoadCollectibleCount();
+        int currentCount = LoadPreference();
         text = GetComponent<TMP_Text>();
         text.text = "Gold: " + currentCount.ToString();
 
     }
-    int LoadCollectibleCount()
+    int LoadPreference()
     {
         return PlayerPrefs.GetInt(preferenceName, 0);
     }

@@ -19,19 +19,19 @@ public class PreferenceTracker : MonoBehaviour
     {
         // Read before text is fetched; both are needed only at Start, so later changes are not
         // shown.
-        float collectibleCount = LoadCollectibleCount();
+        float savedValue = LoadPreference();
         text = GetComponent<TMP_Text>();
         if (isFloat)
         {
-            text.text = FormatTime(collectibleCount);
+            text.text = FormatTime(savedValue);
         }
         else
         {
-            text.text = collectibleCount.ToString();
+            text.text = savedValue.ToString();
         }
     }
 
-    private float LoadCollectibleCount()
+    private float LoadPreference()
     {
         if (isFloat)
         {

@@ -13,15 +13,15 @@ public class StatsReporter : MonoBehaviour
 
     public void Report()
     {
-        // Load the collectible count
-        int collectibleCount = LoadCollectibleCount();
+        // Load the saved value
+        int savedValue = LoadPreference();
         // Needs a TMP_Text on the same object; fetched on every call.
         text = GetComponent<TMP_Text>();
-        text.text = collectibleCount.ToString();
+        text.text = savedValue.ToString();
     }
 
-    // Method to load the collectible count from PlayerPrefs
-    private int LoadCollectibleCount()
+    // Method to load the saved value from PlayerPrefs
+    private int LoadPreference()
     {
         // Load the saved integer value using PlayerPrefs.GetInt
         return PlayerPrefs.GetInt(preferenceName, 0);
