@@ -15,8 +15,8 @@ public class GoldCounter : MonoBehaviour
     /// Same key the shop reads and spends, so gold earned here is what CosmeticPurchaseManager
     /// deducts from.
     /// </summary>
-    private string collectiblePreference = "goldCount";
-    private string collectibleHighscorePreference = "goldHighscore";
+    private string goldPreference = "goldCount";
+    private string goldHighscorePreference = "goldHighscore";
     private TMP_Text text;
     public int collectibleCount;
     public bool beatGoldHighscore;
@@ -56,7 +56,7 @@ public class GoldCounter : MonoBehaviour
     {
         // Reads the saved total for every pickup, so the run count and the saved total each grow
         // by the same amount.
-        int currentCount = PlayerPrefs.GetInt(collectiblePreference, 0);
+        int currentCount = PlayerPrefs.GetInt(goldPreference, 0);
         int playerPoints = pointsCounter.points;
 
         if (playerPoints >= threeXThreshold)
@@ -78,23 +78,23 @@ public class GoldCounter : MonoBehaviour
         }
 
 
-        PlayerPrefs.SetInt(collectiblePreference, currentCount);
+        PlayerPrefs.SetInt(goldPreference, currentCount);
         PlayerPrefs.Save();
         text.text = getTextString() + collectibleCount.ToString();
         reportText.text = collectibleCount.ToString();
 
         // The highscore compares gold from this run only, not the saved total.
-        if (collectibleCount > PlayerPrefs.GetInt(collectibleHighscorePreference, 0))
+        if (collectibleCount > PlayerPrefs.GetInt(goldHighscorePreference, 0))
         {
             beatGoldHighscore = true;
-            PlayerPrefs.SetInt(collectibleHighscorePreference, collectibleCount);
+            PlayerPrefs.SetInt(goldHighscorePreference, collectibleCount);
             PlayerPrefs.Save();
         }
     }
 
     void LoadCollectibleCount()
     {
-        int currentCount = PlayerPrefs.GetInt(collectiblePreference, 0);
+        int currentCount = PlayerPrefs.GetInt(goldPreference, 0);
         collectibleCount = currentCount;
         text.text = "Gold: " + currentCount.ToString();
     }
