@@ -9,11 +9,11 @@ public class BassGenerator : MonoBehaviour
 {
     public Transform player; // Reference to the player object
     public GameObject[] fishPrefabs;
-    public float spawnDistance = 20f; // Distance in front of the player to start generating collectables
+    public float spawnDistance = 20f; // Distance in front of the player to start generating fish
     public float deleteDistance = 40f;
-    public Vector3 minScale = new Vector3(2.5f, 2.5f, 2.5f); // Minimum scale of collectables
-    public Vector3 maxScale = new Vector3(3f, 3f, 3f); // Maximum scale of collectables
-    private List<GameObject> fish = new List<GameObject>(); // List to store generated collectables
+    public Vector3 minScale = new Vector3(2.5f, 2.5f, 2.5f); // Minimum scale of fish
+    public Vector3 maxScale = new Vector3(3f, 3f, 3f); // Maximum scale of fish
+    private List<GameObject> fish = new List<GameObject>(); // List to store generated fish
     /// <summary>
     /// Starting at -40 means the first batch spawns as soon as the player's z passes -40; later
     /// batches follow at 60, 160 and so on.
@@ -29,23 +29,23 @@ public class BassGenerator : MonoBehaviour
         // Check if the player is within the spawn distance
         if (player.position.z> lastSpawnPos)
         {
-            DeleteOldCollectables();
-            SpawnCollectables();
+            DeleteOldFish();
+            SpawnFish();
             // Each batch moves the threshold by 100, so at most one batch spawns per frame even if
             // the player jumps far ahead.
             lastSpawnPos += 100;
         }        
     }
 
-    void SpawnCollectables()
+    void SpawnFish()
     {
-        // Randomly determine the number of collectables to generate within the specified range
-        int numCollectables = Random.Range(minFish, maxFish + 1);
+        // Randomly determine the number of fish to generate within the specified range
+        int numFish = Random.Range(minFish, maxFish + 1);
 
-        // Generate collectables
-        for (int i = 0; i < numCollectables; i++)
+        // Generate fish
+        for (int i = 0; i < numFish; i++)
         {
-            // Randomly determine the position of the collectable around the player within the specified spawn distance
+            // Randomly determine the position of the fish around the player within the specified spawn distance
             float spawnX = Random.Range(-107, -77); // Spawn within the range of X-coordinate axis (-107 to -78)
             // The integer overload of Random.Range excludes its upper bound, so y is a whole
             // number from 1 to 5 and z from 100 to 299.
@@ -58,24 +58,24 @@ public class BassGenerator : MonoBehaviour
 
             Vector3 spawnPos = new Vector3(spawnX, spawnY, player.position.z + spawnZ);
 
-            GameObject collectablePrefab = fishPrefabs[Random.Range(0, fishPrefabs.Length)];
+            GameObject fishPrefab = fishPrefabs[Random.Range(0, fishPrefabs.Length)];
             Quaternion rotation = Quaternion.Euler(90, 90, 0); // Adjust rotation as needed
             Vector3 scale = new Vector3(randScale, randScale, randScale); // Adjust scale as needed
 
-            // Instantiate the collectable prefab
-            GameObject collectable = Instantiate(collectablePrefab, spawnPos, rotation);
-            collectable.transform.localScale = scale; // Apply the random scale
+            // Instantiate the fish prefab
+            GameObject newFish = Instantiate(fishPrefab, spawnPos, rotation);
+            newFish.transform.localScale = scale; // Apply the random scale
 
-            // Add the collectable to the list
-            fish.Add(collectable);
+            // Add the fish to the list
+            fish.Add(newFish);
 
             if (i == 0)
             {
                 // spawnTime is only recorded and is not read anywhere in this class.
-                spawnTime = Time.time; // Assign the spawn time for the first collectable in the group
+                spawnTime = Time.time; // Assign the spawn time for the first fish in the group
             }
 
-            Rigidbody rb = collectable.GetComponent<Rigidbody>();
+            Rigidbody rb = newFish.GetComponent<Rigidbody>();
             if (rb != null)
             {
                 rb.isKinematic = false;
@@ -85,9 +85,9 @@ public class BassGenerator : MonoBehaviour
         }
     }
 
-    void DeleteOldCollectables()
+    void DeleteOldFish()
     {
-        // Destroy collectables that are behind the player or too far away
+        // Destroy fish that are behind the player or too far away
         if (fish.Count > 0)
         {
             // The index advances only when nothing is removed, because RemoveAt shifts the next

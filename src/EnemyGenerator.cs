@@ -9,12 +9,12 @@ public class EnemyGenerator : MonoBehaviour
 {
     public Transform player; // Reference to the player object
     public GameObject[] enemyPrefabs;
-    public float spawnDistance = 50f; // Distance in front of the player to start generating obstacles
+    public float spawnDistance = 50f; // Distance in front of the player to start generating enemies
     public float deleteDistance = 5f; // Distance behind the player before an enemy is deleted
 
-    public int maxCount = 3; // Maximum number of obstacles to generate
-    public Vector3 minScale = new Vector3(1f, 1f, 1f); // Minimum scale of obstacles
-    public Vector3 maxScale = new Vector3(10f, 10f, 10f); // Maximum scale of obstacles
+    public int maxCount = 3; // Maximum number of enemies to generate
+    public Vector3 minScale = new Vector3(1f, 1f, 1f); // Minimum scale of enemies
+    public Vector3 maxScale = new Vector3(10f, 10f, 10f); // Maximum scale of enemies
 
     private Queue<GameObject> enemies = new Queue<GameObject>(); // Queue to store generated enemies
     private Vector3 lastSpawnPos = Vector3.zero;
@@ -35,19 +35,19 @@ public class EnemyGenerator : MonoBehaviour
         // The queue refills to maxCount in a single frame.
         while (enemies.Count < maxCount)
         {
-            // Randomly determine the position of the obstacle around the player within the specified spawn distance
+            // Randomly determine the position of the enemy around the player within the specified spawn distance
             float spawnX = Random.Range(-107, -77); // Spawn within the range of X-coordinate axis (-107 to -78)
             int spawnZ = Random.Range(100, 300); // Spawn within the range of Z-coordinate axis (100 to 300)
 
             Vector3 spawnPos = new Vector3(spawnX, 0, player.position.z + spawnZ);
 
-            GameObject obstaclePrefab = enemyPrefabs[Random.Range(0, enemyPrefabs.Length)];
+            GameObject enemyPrefab = enemyPrefabs[Random.Range(0, enemyPrefabs.Length)];
             Quaternion rotation = Quaternion.Euler(0, Random.Range(0, 360), 0); // Adjust rotation as needed
 
             // Instantiate the enemy prefab
-            GameObject enemy = Instantiate(obstaclePrefab, spawnPos, rotation);
+            GameObject enemy = Instantiate(enemyPrefab, spawnPos, rotation);
            
-            // Add the obstacle to the list
+            // Add the enemy to the queue
             enemies.Enqueue(enemy);
 
             lastSpawnPos = spawnPos;
@@ -56,7 +56,7 @@ public class EnemyGenerator : MonoBehaviour
 
     void DeleteOldEnemies()
     {
-        // Destroy obstacles that are behind the player or too far away
+        // Destroy enemies that are behind the player or too far away
         while (enemies.Count > 0 && player.position.z - enemies.Peek().transform.position.z > deleteDistance)
         {
             Debug.Log("Deleting obstacle");
