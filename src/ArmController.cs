@@ -74,7 +74,7 @@ public class ArmController : MonoBehaviour
     void Grab()
     {
         // Move towards the player to grab it
-        Vector3 grabbingPosition = new Vector3(target.transform.position.x , target.transform.position.y , target.transform.position.z );
+        Vector3 grabbingPosition = target.transform.position;
         // MoveTowards moves at a fixed rate instead, so the arms close in at grabSpeed units per
         // second and never overshoot the player.
         transform.position = Vector3.MoveTowards(transform.position, grabbingPosition, grabSpeed * Time.deltaTime);

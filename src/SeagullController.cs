@@ -54,11 +54,11 @@ public class SeagullController : MonoBehaviour
             transform.position = Vector3.Lerp(transform.position, circlePosition, flyingSpeed * Time.deltaTime);
 
             // The seagull faces the circle point it flies toward.
-            Vector3 directionToPlayer = (circlePosition - transform.position).normalized;
+            Vector3 directionToCircle = (circlePosition - transform.position).normalized;
 
-            if (directionToPlayer != Vector3.zero)
+            if (directionToCircle != Vector3.zero)
             {
-                Quaternion rotation = Quaternion.LookRotation(directionToPlayer);
+                Quaternion rotation = Quaternion.LookRotation(directionToCircle);
                 transform.rotation = Quaternion.Slerp(transform.rotation, rotation, rotationSpeed * Time.deltaTime);
             }
 
@@ -77,7 +77,7 @@ public class SeagullController : MonoBehaviour
         {
             // Near the water line the seagull eases straight to the player's position and enters
             // swoop mode for the next frame.
-            hoveringPosition = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z);
+            hoveringPosition = target.transform.position;
 
             transform.position = Vector3.Lerp(transform.position, hoveringPosition, flyingSpeed * Time.deltaTime);
 
