@@ -9,7 +9,7 @@ public class EnemyController : MonoBehaviour
     /// <summary>
     /// movementArea is never read.
     /// </summary>
-    private Vector3 movementArea = new Vector3(0, 0, 0);
+    private Vector3 movementArea = Vector3.zero;
     // Start is called before the first frame update
     void Start()
     {

@@ -379,7 +379,7 @@ public class UnderwaterPlayerController : MonoBehaviour
             bassAttack.Play();
 
             // Kill player on contact
-            damageable.Hit(100, new Vector3(0, 0, 0));
+            damageable.Hit(100, Vector3.zero);
         }
         
         else if (collision.gameObject.CompareTag("Bass"))
@@ -416,7 +416,7 @@ public class UnderwaterPlayerController : MonoBehaviour
             fishHook.Play();
 
             // Kill player on contact
-            damageable.Hit(100, new Vector3(0, 0, 0));
+            damageable.Hit(100, Vector3.zero);
         }
 
         // Check if the collided object is the arm
@@ -424,7 +424,7 @@ public class UnderwaterPlayerController : MonoBehaviour
         {
             humanGrab.Play();
             // Kill player on contact
-            damageable.Hit(100, new Vector3(0, 0, 0));
+            damageable.Hit(100, Vector3.zero);
         }
     } 
 
@@ -512,14 +512,14 @@ public class UnderwaterPlayerController : MonoBehaviour
             }
         }
 
-        // Check if the collided object has the "Attack Collider" tag
+        // Check if the collided object has the "DamagableCollider" tag
         if (other.gameObject.CompareTag("DamagableCollider") && !powerUpController.IsSuperPinchActive())
         {
             // Play bass attack sound
             bassAttack.Play();
 
             // Kill player on contact
-            damageable.Hit(100, new Vector3(0, 0, 0));
+            damageable.Hit(100, Vector3.zero);
         }
 
         else if (other.CompareTag("Bass"))
@@ -539,7 +539,7 @@ public class UnderwaterPlayerController : MonoBehaviour
         {
             birdAttack.Play();
 
-            damageable.Hit(100, new Vector3(0, 0, 0));
+            damageable.Hit(100, Vector3.zero);
         }
 
         // If object the player collides with is gold
