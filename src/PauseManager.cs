@@ -273,7 +273,7 @@ public class PauseManager : MonoBehaviour
     // Save Settings function
     public void SaveSettings()
     {
-        // STEP 1: Save the desired settings to their slider names
+        // Save the desired settings to their slider names
 
         PlayerPrefs.SetFloat("creekSFX", creekSFXSlider.value);
         PlayerPrefs.SetFloat("walkingSFX", walkingSFXSlider.value);
@@ -294,7 +294,7 @@ public class PauseManager : MonoBehaviour
     // Load Settings function
     public void LoadSettings()
     {
-        // STEP 1: Load whatever data is associated with these slider names
+        // Load whatever data is associated with these slider names
 
         creekSFXSlider.value = PlayerPrefs.GetFloat("creekSFX", 1f);
         walkingSFXSlider.value = PlayerPrefs.GetFloat("walkingSFX", 1f);
