@@ -144,15 +144,12 @@ public class CosmeticPurchaseManager : MonoBehaviour
             // Setting the equipped key to 2 before ToggleCosmeticEquip makes that call see the
             // item as equipped and unequip it, so a fresh purchase ends in the Bought state.
             PlayerPrefs.SetInt(cosmeticEquippedPreference, 2);
-            cosmeticBought
-            = true;
-            PlayerPrefs.SetInt(cosmeticBoughtPreference, cosmeticBought
-            ? 1 : 0);
+            cosmeticBought = true;
+            PlayerPrefs.SetInt(cosmeticBoughtPreference, cosmeticBought ? 1 : 0);
             PlayerPrefs.Save();
             ToggleCosmeticEquip();
             purchaseSFX.Play();
-            Debug.Log("Cosmetic Purchased: " + (cosmeticBought
-            ? "Yes" : "No"));
+            Debug.Log("Cosmetic Purchased: " + (cosmeticBought ? "Yes" : "No"));
         }
         else
         {

@@ -105,15 +105,12 @@ public class GogglesCosmeticManager : MonoBehaviour
             // Marks the item equipped before the toggle below, so the purchase ends in the Bought
             // (1) state.
             PlayerPrefs.SetInt(cosmeticEquippedPreference, 2);
-            cosmeticBought
-            = true;
-            PlayerPrefs.SetInt(cosmeticBoughtPreference, cosmeticBought
-            ? 1 : 0);
+            cosmeticBought = true;
+            PlayerPrefs.SetInt(cosmeticBoughtPreference, cosmeticBought ? 1 : 0);
             PlayerPrefs.Save();
             ToggleCosmeticEquip();
             purchaseSFX.Play();
-            Debug.Log("Cosmetic Purchased: " + (cosmeticBought
-            ? "Yes" : "No"));
+            Debug.Log("Cosmetic Purchased: " + (cosmeticBought ? "Yes" : "No"));
         }
         else
         {
