@@ -20,7 +20,7 @@ public class PlayerHealthUI : MonoBehaviour
     void InitializeHearts()
     {
         hearts = new Image[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < hearts.Length; i++)
         {
             hearts[i] = Instantiate(heartPrefab, heartsParent);
             // Hearts are spaced 100 units apart starting at x = 100.
@@ -32,7 +32,7 @@ public class PlayerHealthUI : MonoBehaviour
 
     void Update()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < hearts.Length; i++)
         {
             // Heart i stands for health from i*25 to (i+1)*25 and shows while health is above
             // i*25, e.g. health 60 shows hearts 0, 1 and 2.
