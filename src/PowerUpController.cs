@@ -58,7 +58,7 @@ public class PowerUpController : MonoBehaviour
         // and keeps counting.
         if(pauseManager.isPaused == false && pauseManager.inSettings == false && pauseManager.inReport == false && pauseManager.inHighscore == false)
         {    
-            // If a pwoer-up is active
+            // If a power-up is active
             if (isPowerUpActive)
             {
                 // Only one branch runs; ActivatePowerUp refuses a second power-up while one is
