@@ -104,10 +104,10 @@ public class HowToPlayCanvasController : MonoBehaviour
         uiSFX.Play();
 
         // Waits for the click sound before loading the next scene, so the sound is not cut off.
-        StartCoroutine(StartSFXTimer());
+        StartCoroutine(MainMenuSFXTimer());
     }
 
-    private IEnumerator StartSFXTimer()
+    private IEnumerator MainMenuSFXTimer()
     {
         yield return new WaitForSeconds(uiSFX.clip.length);
         // Saves the music position and an exit flag so the start menu can continue the track.
