@@ -113,9 +113,9 @@ public static class ShopScene
             .Select(c => Cosmetic<ColorCosmeticPurchaseManager>(c, c, 50, pages["cosmeticsPage2"].transform, shared, colorFields.ToArray()))
             .ToArray();
 
-        // Power-ups: prices and purchases, and the panel that sets all four levels at once.
+        // Power-ups: prices and purchases, and the panel that sets all four levels at once (active with the shop, its controls on edit page 2).
         PowerUpPurchaseManager powerUps = Node("PowerUpPurchaseManager", shopPage.transform).AddComponent<PowerUpPurchaseManager>();
-        PowerUpReset reset = Node("PowerUpReset", pages["editStatsPage2"].transform).AddComponent<PowerUpReset>();
+        PowerUpReset reset = Node("PowerUpReset", root).AddComponent<PowerUpReset>();
         Set(powerUps, ("goldCountText", gold), ("powerUpReset", reset), ("purchaseSFX", shared[2].Item2), ("cantPurchaseSFX", shared[5].Item2));
         Fill(powerUps);
         Button("buySlowMotion", powerUps.transform, powerUps.PurchaseSlowMotion);
@@ -127,8 +127,8 @@ public static class ShopScene
         {
             Set(reset, price, Get<TMP_Text>(powerUps, price));
         }
-        Set(reset, ("inputField", Ui<TMP_InputField>("powerUpLevelInput", reset.transform)), ("powerupLevelHighscore", powerUpLevel), ("maxPowerUpLevelHighscore", powerUpLevel));
-        Button("savePowerUpLevels", reset.transform, reset.SavePreference);
+        Set(reset, ("inputField", Ui<TMP_InputField>("powerUpLevelInput", pages["editStatsPage2"].transform)), ("powerupLevelHighscore", powerUpLevel), ("maxPowerUpLevelHighscore", powerUpLevel));
+        Button("savePowerUpLevels", pages["editStatsPage2"].transform, reset.SavePreference);
 
         // One editor for each integer stat, all able to redraw every label on a reset.
         (string, TMP_Text)[] labels =

@@ -148,6 +148,7 @@ public class ShopTests : SceneTest
     public void StatsPagesShowTheSavedTotalsRecordsAndTimes()
     {
         Prefs(("runsCount", 3), ("goldCount", 40), ("collectibleCount", 12), ("prestigeLevel", 1), ("pointsUntilPrestige", 4100), ("goldHighscore", 9));
+        Prefs(("SlowMotionPurchaseLevel", 2), ("DoubleSpeedPurchaseLevel", 5), ("DoublePointsPurchaseLevel", 0), ("SuperPinchingPurchaseLevel", 1));
         PlayerPrefs.SetFloat("timeCount", 75.5f);
         PlayerPrefs.SetFloat("timeHighscore", 3725f);
         Load("ItemShop");
@@ -162,6 +163,7 @@ public class ShopTests : SceneTest
         Run("click page1NextButtonImage");
         Assert.Equal("9", Text("goldHighscore"));
         Assert.Equal("01:02:05.00", Text("timeHighscore"));
+        Assert.Equal("5", Text("powerupLevelHighscore"));
     }
 
     [Fact]
